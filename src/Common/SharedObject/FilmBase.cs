@@ -1,0 +1,29 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace Common.SharedObject
+{
+    [Serializable]
+    [DataContract]
+    public class FilmBase : Data, IFilmBase
+    {
+        /// <summary>
+        /// Titre du cine/series
+        /// </summary>
+        [DataMember]
+        public string Name { get; set; }
+
+        [DataMember]
+        public string Link { get; set; }
+
+
+        /// <summary>
+        /// Hides rather than overrides Data.GetLink; a call through a Data reference returns the
+        /// base text.
+        /// </summary>
+        public string GetLink()
+        {
+            return Link;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Common.SharedObject
+{
+    /// <summary>
+    /// Liked element whose strength is measured by a degree.
+    /// </summary>
+    public interface IElementLiked
+    {
+        bool HasThisDegree(int degree);
+        string GetName();
+    }
+}

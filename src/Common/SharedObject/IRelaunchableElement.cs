@@ -1,0 +1,10 @@
+namespace Common.SharedObject
+{
+    /// <summary>
+    /// Element whose question can be asked again.
+    /// </summary>
+    public interface IRelaunchableElement
+    {
+        bool ToRePushAsk();
+    }
+}
