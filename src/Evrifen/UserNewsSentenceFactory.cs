@@ -30,13 +30,13 @@ namespace Evrifen
         }
         
         /// <summary>
-        /// Checked in order. Once "parle de " appears, later sentences switch to " parle aussi" so
+        /// Checked in order. Once "parle de " appears, later sentences switch to " parle aussi de" so
         /// the verb varies.
         /// </summary>
         protected virtual void SetTextIntro()
         {
             if (Text.Contains("parle de "))
-                TextIntro = " parle aussi";
+                TextIntro = " parle aussi de";
             else if (Text.Contains("parle aussi de "))
                 TextIntro = "parle également de";
             else

@@ -122,7 +122,7 @@ namespace Common.CineData
                             ((startDate == DateTime.MinValue && endDate == DateTime.MinValue) ||
                              (a.ReleaseDate >= startDate && a.ReleaseDate <= endDate)) &&
                             (noteEntity == null ||
-                             (noteEntity.Operator == NoteOperatorEnum.GreatOrSame && a.SpectatorNote > noteEntity.Note && a.SpectatorNote < Math.Truncate(noteEntity.Note + 1)) ||
+                             (noteEntity.Operator == NoteOperatorEnum.Equal && a.SpectatorNote > noteEntity.Note && a.SpectatorNote < Math.Truncate(noteEntity.Note + 1)) ||
                              (noteEntity.Operator == NoteOperatorEnum.GreatThan && a.SpectatorNote > noteEntity.Note) ||
                              (noteEntity.Operator == NoteOperatorEnum.LessThan && a.SpectatorNote < noteEntity.Note)) &&
                             (!participants.Any() || 

@@ -3,11 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using CineBot.Utilities;
-using CineBot.Utilities.Facebook;
-using Common.Params.Conversation.Intent.Room;
-using Common.Run.OpenTimeParser;
-using Common.Run.WsParser.Models.Suggestion;
-using Common.SharedObject.Params;
 using Common.SharedObject.User;
 using Common.Suggestion.Movie;
 using MoreLinq;
@@ -382,6 +377,9 @@ namespace Common.SharedObject
 
         private void SetupAsParent(UserConversations user)
         {
+            Movies.Parent = user;
+            CategoriesLikedForMovies.Parent = user;
+            TagsLikedForMovies.Parent = user;
         }
 
         public void SetupAsParent()

@@ -1,0 +1,9 @@
+namespace Common.SharedObject
+{
+    /// <summary>
+    /// Element that can be added to a user's liked elements.
+    /// </summary>
+    public interface IAddableToUserElements
+    {
+    }
+}

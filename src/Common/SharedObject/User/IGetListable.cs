@@ -1,0 +1,9 @@
+namespace Common.SharedObject.User
+{
+    /// <summary>
+    /// Person kind that is listed per series.
+    /// </summary>
+    public interface IGetListable
+    {
+    }
+}
