@@ -19,11 +19,12 @@ namespace Common
     }
 
     /// <summary>
-    /// Rates a critic sentence against three phrase lists read from files in a fixed directory.
+    /// Rates a critic sentence against three phrase lists read from files in a directory set by
+    /// CINEBOT_CRITICS_DIR.
     /// </summary>
     public class FilesOpinionMapper
     {
-        private const string Directory = @"D:\CineBotData\Critics\";
+        private static string Directory => Environment.GetEnvironmentVariable("CINEBOT_CRITICS_DIR") ?? @"D:\CineBotData\Critics\";
 
         private static FilesOpinionMapper instance = null;
 
@@ -58,22 +59,22 @@ namespace Common
 
         /// <summary>
         /// Order matters: Excellent is tried first, then JustGood, then Bad, and the first list
-        /// with a match wins. Text after "//" on a file line is ignored, and both sides are
-        /// lowercased.
+        /// with a match wins. Each file line is a pattern searched for in the sentence; text after
+        /// "//" on a file line is ignored, and both sides are lowercased.
         /// </summary>
         public MovieOpinionEnum GetOpinion(string sentence)
         {
             if (ExcellentOpinionExpressions
                     .Select(a => a.ToLower())
-                        .Any(b => Regex.IsMatch(b.Split(new string[] { "//" }, StringSplitOptions.None)[0].Trim(), sentence.ToLower())))
+                        .Any(b => Regex.IsMatch(sentence.ToLower(), b.Split(new string[] { "//" }, StringSplitOptions.None)[0].Trim())))
                 return MovieOpinionEnum.Excellent;
 
             else if (JustGoodOpinionExpressions.Select(a => a.ToLower())
-                                                    .Any(b => Regex.IsMatch(b.Split(new string[] { "//" }, StringSplitOptions.None)[0].Trim(), sentence.ToLower())))
+                                                    .Any(b => Regex.IsMatch(sentence.ToLower(), b.Split(new string[] { "//" }, StringSplitOptions.None)[0].Trim())))
                 return MovieOpinionEnum.JustGood;
 
             else if (BadOpinionExpressions.Select(a => a.ToLower())
-                                                .Any(b => Regex.IsMatch(b.Split(new string[] { "//" }, StringSplitOptions.None)[0].Trim(), sentence.ToLower())))
+                                                .Any(b => Regex.IsMatch(sentence.ToLower(), b.Split(new string[] { "//" }, StringSplitOptions.None)[0].Trim())))
                 return MovieOpinionEnum.Bad;
 
             return MovieOpinionEnum.None;
