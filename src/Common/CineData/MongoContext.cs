@@ -29,11 +29,12 @@ namespace Common.CineData
         private MongoContext(string name)
         {
             // Connects to the "cinebot" database on localhost:27017 and authenticates against that
-            // same database. Creating the client does not contact the server, so connection or
-            // login errors only appear on the first operation.
+            // same database, with the user and password of CINEBOT_MONGO_USER and
+            // CINEBOT_MONGO_PASSWORD. Creating the client does not contact the server, so
+            // connection or login errors only appear on the first operation.
             var settings = new MongoClientSettings
             {
-                Credentials = new[] {MongoCredential.CreateCredential("cinebot", "<username>", "<password>")},
+                Credentials = new[] {MongoCredential.CreateCredential("cinebot", System.Environment.GetEnvironmentVariable("CINEBOT_MONGO_USER") ?? "<username>", System.Environment.GetEnvironmentVariable("CINEBOT_MONGO_PASSWORD") ?? "<password>")},
                 Server = new MongoServerAddress("localhost", 27017)
             };
 

@@ -37,8 +37,8 @@ namespace Evrifen.Common
             }
 
             // Unpicked input movies are appended after the routed picks, so routed suggestions
-            // come first.
-            OutPutMovies.Items.AddRange(Args.InputMovies.Items);
+            // come first. With no route the output stays empty.
+            OutPutMovies?.Items.AddRange(Args.InputMovies.Items);
             return base.Compute();
         }
 
