@@ -79,21 +79,23 @@ namespace CineBot.Tests
             second.Directors.Add(new Director { FullName = "Jean-Pierre Melville" });
             var third = Film("Classe tous risques", new DateTime(1960, 3, 23), category, 2.1);
             third.Writers.Add(new Writer { FullName = "José Giovanni" });
-            foreach (var film in new[] { first, second, third }) Factory.Add(film);
+            var exact = Film("Le Deuxième Souffle", new DateTime(1966, 11, 2), category, 3, "Super-Héros");
+            foreach (var film in new[] { first, second, third, exact }) Factory.Add(film);
             CinemaEntitiesCache.Instance.Update();
             var categories = new List<string> { category.ToUpper() + " " };
 
             List<string> Links(DateTime start, DateTime end, List<string> participants, NoteArgumentEnity note, int skip = 0, int take = -1) =>
                 Factory.GetMoviesByFilterArgs(categories, null, start, end, participants, note, skip, take).Select(a => a.Link).ToList();
 
-            Assert.Equal(new[] { first.Link, second.Link, third.Link }, Links(DateTime.MinValue, DateTime.MinValue, null, null));
+            Assert.Equal(new[] { first.Link, second.Link, exact.Link, third.Link }, Links(DateTime.MinValue, DateTime.MinValue, null, null));
             Assert.Equal(new[] { second.Link }, Links(DateTime.MinValue, DateTime.MinValue, null, null, 1, 1));
-            Assert.Equal(new[] { first.Link, second.Link }, Links(new DateTime(1965, 1, 1), new DateTime(1975, 1, 1), null, null));
+            Assert.Equal(new[] { exact.Link }, Factory.GetMoviesByFilterArgs(null, new List<string> { " Super-Héros" }, DateTime.MinValue, DateTime.MinValue, null, null).Select(a => a.Link));
+            Assert.Equal(new[] { first.Link, second.Link, exact.Link }, Links(new DateTime(1965, 1, 1), new DateTime(1975, 1, 1), null, null));
             Assert.Equal(new[] { first.Link, third.Link }, Links(DateTime.MinValue, DateTime.MinValue, new List<string> { "alain delon", "JOSÉ GIOVANNI" }, null));
             Assert.Equal(new[] { second.Link }, Links(DateTime.MinValue, DateTime.MinValue, new List<string> { "Jean-Pierre Melville" }, null));
             Assert.Equal(new[] { first.Link, second.Link }, Links(DateTime.MinValue, DateTime.MinValue, null, new NoteArgumentEnity { Note = 3, Operator = NoteOperatorEnum.GreatThan }));
             Assert.Equal(new[] { third.Link }, Links(DateTime.MinValue, DateTime.MinValue, null, new NoteArgumentEnity { Note = 3, Operator = NoteOperatorEnum.LessThan }));
-            Assert.Equal(new[] { second.Link }, Links(DateTime.MinValue, DateTime.MinValue, null, new NoteArgumentEnity { Note = 3, Operator = NoteOperatorEnum.Equal }));
+            Assert.Equal(new[] { second.Link, exact.Link }, Links(DateTime.MinValue, DateTime.MinValue, null, new NoteArgumentEnity { Note = 3, Operator = NoteOperatorEnum.Equal }));
             Assert.Equal("cercle.jpg", Factory.GetCinemaByUrls(new List<string> { first.Link }).Single().Photo);
         }
 

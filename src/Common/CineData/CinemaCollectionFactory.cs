@@ -107,9 +107,9 @@ namespace Common.CineData
             if (offset == -1)
                 offset = GetCollectionQuery().Count();
 
-            // Tags are not normalised like categories, yet they are compared against lower-cased
-            // stored tags, so only lower-case tags can match.
+            // Categories and tags are lower-cased and trimmed to match the lower-cased stored names.
             categories = categories.Select(a => a.ToLower().Trim()).ToList();
+            tags = tags.Select(a => a.ToLower().Trim()).ToList();
             var movies =
                 CinemaEntitiesCache.Instance.OrderByDescending(
                     a => a.ReleaseDate)
@@ -122,7 +122,7 @@ namespace Common.CineData
                             ((startDate == DateTime.MinValue && endDate == DateTime.MinValue) ||
                              (a.ReleaseDate >= startDate && a.ReleaseDate <= endDate)) &&
                             (noteEntity == null ||
-                             (noteEntity.Operator == NoteOperatorEnum.Equal && a.SpectatorNote > noteEntity.Note && a.SpectatorNote < Math.Truncate(noteEntity.Note + 1)) ||
+                             (noteEntity.Operator == NoteOperatorEnum.Equal && a.SpectatorNote >= noteEntity.Note && a.SpectatorNote < Math.Truncate(noteEntity.Note + 1)) ||
                              (noteEntity.Operator == NoteOperatorEnum.GreatThan && a.SpectatorNote > noteEntity.Note) ||
                              (noteEntity.Operator == NoteOperatorEnum.LessThan && a.SpectatorNote < noteEntity.Note)) &&
                             (!participants.Any() || 

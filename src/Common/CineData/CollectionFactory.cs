@@ -48,10 +48,9 @@ namespace Common.CineData
 
         public void Update(ICollection<T> models)
         {
-            // The combined update holds no operations, and the task is never awaited.
-            var filter = Builders<T>.Filter.In(x => ((Data) (object) x).Id, models.Select(x => ((Data) (object) x).Id));
-            var update = Builders<T>.Update.Combine();
-            var serveTask = Db.GetCollection<T>(CollectionName).UpdateManyAsync(filter, update);
+            // Each model replaces the stored document with its Id.
+            foreach (var model in models)
+                Db.GetCollection<T>(CollectionName).ReplaceOneAsync(Builders<T>.Filter.Eq(x => ((Data) (object) x).Id, ((Data) (object) model).Id), model).Wait();
         }
         public void Remove(T data)
         {

@@ -44,8 +44,8 @@ namespace Evrifen.Common
 
         public override MoviesToSuggestCompiler Inject(MoviesToSuggestCompiler injectable)
         {
-            // If the other compiler has nothing, the list is left unchanged.
-            if (!injectable.HasOutPutMovies())
+            // If either compiler has nothing, the list is left unchanged.
+            if (!HasOutPutMovies() || !injectable.HasOutPutMovies())
                 return this;
 
             var skip = 0;

@@ -65,17 +65,17 @@ namespace Evrifen.Common
 
         private void ResetFromDatabase()
         {
-            // Stored links missing from the input movies are skipped. SingleOrDefault throws if
-            // the input holds the same link twice.
+            // The stored links are matched against the compiled movies, which hold every input
+            // movie, or against the input movies when nothing was compiled; the compiled order is
+            // dropped. Stored links missing from them are skipped.
+            var movies = OutPutMovies ?? _args.InputMovies;
+            OutPutMovies = new MoviesRepository();
             _moviesToSuggest.Items.ForEach(item =>
             {
-                IMovieSuggestable movie = _args.InputMovies.Items
-                                               .SingleOrDefault(a => a.Link == item.Link);
+                IMovieSuggestable movie = movies.Items
+                                               .FirstOrDefault(a => a.Link == item.Link);
                 if (movie != null)
                 {
-                    if (OutPutMovies == null)
-                        OutPutMovies = new MoviesRepository();
-
                     OutPutMovies.Items.Add(movie);
                 }
             });

@@ -79,7 +79,8 @@ namespace Common.CineData.CollectionFactory
 
         public List<Writer> GetWriters(string entity)
         {
-            return null;
+            var series = GetSeriesByName(entity);
+            return series?.Writers;
         }
 
         public IEnumerable<Series> GetSeriesWithMultiWordsName()
