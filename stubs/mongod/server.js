@@ -193,8 +193,8 @@ function killCursors(body) {
   return { cursorsKilled: killed, cursorsNotFound: notFound, cursorsAlive: [], cursorsUnknown: [], ok: 1 };
 }
 
-function duplicateKey(coll, id) {
-  return coll.some(doc => mingo.find([doc], { _id: id }).all().length > 0);
+function holdsId(docs, id) {
+  return mingo.find(docs, { _id: id }).all().length > 0;
 }
 
 function insert(body, db) {
@@ -204,7 +204,7 @@ function insert(body, db) {
   (body.documents || []).forEach((doc, index) => {
     const stored = clone(doc);
     if (stored._id === undefined) stored._id = new ObjectId();
-    if (duplicateKey(coll, stored._id)) {
+    if (holdsId(coll, stored._id)) {
       writeErrors.push({ index, code: 11000, errmsg: `E11000 duplicate key error collection: ${db}.${body.insert} index: _id_` });
       return;
     }
@@ -268,7 +268,7 @@ function update(body, db) {
       n++;
       if (isReplacement(u)) {
         const replacement = clone(u);
-        if (replacement._id !== undefined && mingo.find([doc], { _id: replacement._id }).all().length === 0) {
+        if (replacement._id !== undefined && !holdsId([doc], replacement._id)) {
           writeErrors.push({ index, code: 66, errmsg: "After applying the update, the (immutable) field '_id' was found to have been altered" });
           continue;
         }
@@ -433,4 +433,8 @@ const server = net.createServer(socket => {
 });
 
 server.listen(port, '127.0.0.1', () => console.log(`mongod stand-in listening on 127.0.0.1:${port}`));
-for (const signal of ['SIGINT', 'SIGTERM']) process.on(signal, () => server.close(() => process.exit(0)) && setTimeout(() => process.exit(0), 500));
+for (const signal of ['SIGINT', 'SIGTERM'])
+  process.on(signal, () => {
+    server.close(() => process.exit(0));
+    setTimeout(() => process.exit(0), 500);
+  });
