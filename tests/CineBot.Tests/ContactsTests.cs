@@ -1,4 +1,5 @@
 using System;
+using CineBot.Utilities;
 using Common.SharedObject;
 using Xunit;
 
@@ -74,6 +75,10 @@ namespace CineBot.Tests
             Assert.False(new MovieProjectedBooked { Time = DateTime.Now }.IsReadyToNotify());
 
             Assert.True(today.BookedDateIsPast());
+            var parisToday = Utility.ParisDateTime(DateTime.Now).Date;
+            Assert.True(new MovieProjectedBooked { Time = parisToday.AddHours(20) }.BookedDateIsPast());
+            Assert.True(new MovieProjectedBooked { Time = parisToday.AddDays(-3) }.BookedDateIsPast());
+            Assert.False(new MovieProjectedBooked { Time = parisToday.AddDays(1).AddHours(20) }.BookedDateIsPast());
             Assert.False(new MovieProjectedBooked { Time = DateTime.Now.AddDays(3) }.BookedDateIsPast());
             Assert.False(new MovieProjectedBooked().BookedDateIsPast());
         }

@@ -50,10 +50,18 @@ namespace CineBot.Tests
                             "On parle aussi de 'Leonardo DiCaprio' qui a joué dans le film Inception. " +
                             "On évoque le thème de 'science-fiction' (un de vos thèmes favoris). \n Et d'autres news qui peuvent vous intéresser.",
                 factory.Text);
-            Assert.Contains(new[] { "Aujourd'hui dans l'actu, ", "Dans les news d'aujourd'hui, ", "Dans les top d'aujourd'hui, " }, factory.Text.TrimStart().StartsWith);
+            Assert.Contains(new[] { "Aujourd'hui dans l'actu, ", "Dans les news d'aujourd'hui, ", "Dans les top d'aujourd'hui, " }, factory.Text.StartsWith);
             Assert.Equal(new[] { "n1", "n3", "n4", "n5", "n6", "old", "n2", "n7" }, factory.UserNews.Select(a => a.News.Link));
             Assert.Equal(new[] { 4, 4, 3, 2, 1 }, factory.UserNews.Take(5).Select(a => a.Level));
             Assert.False(factory.UserNews.Last().Marked);
+
+            // The intro is picked at random: twelve more summaries meet each intro.
+            Assert.All(Enumerable.Range(0, 12), _ =>
+            {
+                var again = new UserNewsFactory(news, User());
+                again.Compute();
+                Assert.False(char.IsWhiteSpace(again.Text[0]));
+            });
         }
 
         [Fact]

@@ -26,6 +26,8 @@ namespace CineBot.Tests
 
         private class TableParser : WebPageParser
         {
+            private readonly string _xpath;
+            public TableParser(string xpath) { _xpath = xpath; }
             public HtmlAgilityPack.HtmlNode Result => PageResult;
 
             public override void Parse()
@@ -34,7 +36,7 @@ namespace CineBot.Tests
 
             protected override void WaitAllThingsLoaded(IWebDriver driver)
             {
-                WaitAllThingsLoaded(driver, "//div[@id='late']");
+                WaitAllThingsLoaded(driver, _xpath);
             }
 
             public void Open(IWebDriver driver, string url)
@@ -58,13 +60,18 @@ namespace CineBot.Tests
             {
                 using (var driver = new ChromeDriver(service, options))
                 {
-                    var parser = new TableParser();
+                    var parser = new TableParser("//div[@id='late']");
                     parser.Open(driver, new Uri(page).AbsoluteUri);
 
                     Assert.Equal("prêt", parser.Result.SelectSingleNode("//div[@id='late']").InnerText);
                     var rows = parser.Result.SelectNodes("//table[@id='seances']//tr");
                     Assert.Equal(new[] { "14:00", "18:30", "21:00" }, rows.Select(a => a.InnerText.Trim()));
                     Assert.All(rows, row => Assert.Same(rows[0].ParentNode, row.ParentNode));
+
+                    // An element that never comes: after the 20 s wait the page is read as it is.
+                    var waiting = new TableParser("//div[@id='jamais']");
+                    waiting.Open(driver, new Uri(page).AbsoluteUri);
+                    Assert.Equal(3, waiting.Result.SelectNodes("//table[@id='seances']//tr").Count);
                 }
             }
             finally

@@ -79,6 +79,8 @@ namespace CineBot.Tests
             Assert.Null(film.GetTagChainNames());
             film.Tags.AddRange(new[] { "mer", "amour", "cinéma" });
             Assert.Equal("'mer', 'amour' et cinéma", film.GetTagChainNames());
+            Assert.Equal("'polar' et neige", new Cinema { Tags = { "polar", "neige" } }.GetTagChainNames());
+            Assert.Equal("'vengeance', 'huis clos', 'hiver' et famille", new Cinema { Tags = { "vengeance", "huis clos", "hiver", "famille" } }.GetTagChainNames());
             Assert.Equal(new[] { "Drame" }, film.GetCategories());
             Assert.Empty(new Cinema().GetCategories());
         }
@@ -123,6 +125,7 @@ namespace CineBot.Tests
             liked.LocalCritics.Elements.Add(new MovieItemLiked { Type = EvaluateElementType.General, Degree = 3 });
             Assert.True(liked.IsVoted());
             Assert.Equal("Votre note : 4/5", liked.GetYourNotePresentation());
+            Assert.Equal(3.5, new MovieLikedEvaluatePack { Elements = { new MovieItemLiked { Degree = 4 }, new MovieItemLiked { Degree = 3 } } }.GetGlobalNote());
             liked.Archive();
             Assert.Equal(ElementLikedMovieType.Archived.ToString(), liked.Pattern);
 

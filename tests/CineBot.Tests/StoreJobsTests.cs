@@ -177,7 +177,7 @@ namespace CineBot.Tests
             var factory = MongoContext.Instance.MoviesToSuggest;
             var user = ObjectId.GenerateNewId().ToString();
             Assert.False(factory.ReadyToSetupCompilableState(user));
-            Assert.False(factory.GetMoviesToSuggest(user).ToCompute());
+            Assert.True(factory.GetMoviesToSuggest(user).ToCompute());
             factory.SetUpToCompile(user);
             Assert.True(factory.GetMoviesToSuggest(user).ToCompute());
 

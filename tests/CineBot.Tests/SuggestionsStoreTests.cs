@@ -82,7 +82,7 @@ namespace CineBot.Tests
             liked.Roles.Add(new RoleLiked { Person = actor, Pattern = NoteOptionsChoiceType.Monumental.ToString() });
             user.Movies.Elements.Add(liked);
 
-            Assert.Equal(new[] { "a1", "a2", "a3", "c1", "c2", "c4", "c4" }, Suggest(user));
+            Assert.Equal(new[] { "a1", "a2", "a3", "c1", "c2", "c4" }, Suggest(user));
 
             var noTags = new UserConversations { Id = ObjectId.GenerateNewId().ToString() };
             noTags.Movies.Elements.Add(liked);
@@ -94,6 +94,7 @@ namespace CineBot.Tests
         {
             Film("old", "t5");
             var user = User(("t5", 5));
+            Assert.False(MongoContext.Instance.MoviesToSuggest.ReadyToSetupCompilableState(user.Id));
             Assert.Equal(new[] { "old" }, Suggest(user));
             var stored = MongoContext.Instance.MoviesToSuggest.GetMoviesToSuggest(user.Id);
             Assert.False(stored.ToCompile);
@@ -106,6 +107,24 @@ namespace CineBot.Tests
             MongoContext.Instance.MoviesToSuggest.SetUpToCompile(user.Id);
             Assert.Equal(new[] { "new", "old" }, Suggest(user));
             Assert.Equal(2, MongoContext.Instance.MoviesToSuggest.GetMoviesToSuggest(user.Id).Items.Count);
+        }
+
+        [Fact]
+        public void TheStoredListComesBackWholeWhenAFavouriteActorsFilmArrives()
+        {
+            var actor = new Actor { FullName = "Jean Gabin", Link = $"/{_prefix}/gabin" };
+            foreach (var name in new[] { "a1", "a2", "a3" }) Film(name, "t5");
+            foreach (var name in new[] { "c1", "c2", "c3" }) Film(name, "other");
+            var user = User(("t5", 5), ("other", 1));
+            var liked = new MovieLiked { Movie = new FilmBase { Link = "/ailleurs", Name = "Quai des brumes" } };
+            liked.Roles.Add(new RoleLiked { Person = actor, Pattern = NoteOptionsChoiceType.Monumental.ToString() });
+            user.Movies.Elements.Add(liked);
+            var stored = new[] { "a1", "a2", "a3", "c1", "c2", "c3" };
+            Assert.Equal(stored, Suggest(user));
+
+            // A fresh compile would put the new film in c3's slot.
+            Film("c4", "other", actor);
+            Assert.Equal(stored, Suggest(user));
         }
     }
 }

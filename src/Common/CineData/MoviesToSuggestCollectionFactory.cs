@@ -94,6 +94,7 @@ namespace Common.CineData
             {
                 UserId = userid,
                 CreationDate = DateTime.Now,
+                ToCompile = true,
             });
         }
     }

@@ -53,7 +53,7 @@ namespace Common.PageParser
             {
                 IWebElement waitingElement = new WebDriverWait(driver, TimeSpan.FromSeconds(20)).Until(ExpectedConditions.ElementExists(lookFor));
             }
-            catch (OpenQA.Selenium.NoSuchElementException ex)
+            catch (OpenQA.Selenium.WebDriverTimeoutException ex)
             {
                 Console.WriteLine(ex.Message);
             }

@@ -507,9 +507,9 @@ namespace Common.SharedObject
 
         public bool BookedDateIsPast()
         {
-            // Compares the booking date with tomorrow's Paris date and time, so today's bookings
-            // count as past.
-            return Time <= DateTime.MinValue ? false : Time.Date < Utility.ParisDateTime(DateTime.Now.AddDays(1));
+            // Compares the booking date with tomorrow's Paris date, so today's bookings count as
+            // past and tomorrow's do not.
+            return Time <= DateTime.MinValue ? false : Time.Date < Utility.ParisDateTime(DateTime.Now.AddDays(1)).Date;
         }
     }
 

@@ -193,10 +193,10 @@ namespace Common.SharedObject
 
         public string GetTagChainNames()
         {
-            // Example: tags a, b, c give 'a', 'b' et c. A single tag is returned on its own; an
-            // empty list gives null.
+            // Each tag before the last is quoted once. Example: tags a, b, c give 'a', 'b' et c. A
+            // single tag is returned on its own; an empty list gives null.
             return (Tags.Count > 1)
-                ? Tags.Take(Tags.Count - 1).Aggregate((a, b) => "'" + a + "', " + "'" + b + "'") + " et " +
+                ? string.Join(", ", Tags.Take(Tags.Count - 1).Select(a => "'" + a + "'")) + " et " +
                   Tags.Last()
                 : Tags.FirstOrDefault();
         }

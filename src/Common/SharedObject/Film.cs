@@ -113,7 +113,7 @@ namespace Common.SharedObject
             // The average divides by the count of every rating, not only General ones, so 4 and 2
             // give 3.
             var sum = Elements.Sum(a => a.Degree);
-            return sum / Elements.Count;
+            return (double)sum / Elements.Count;
         }
     }
 

@@ -18,11 +18,12 @@ namespace CineBot.Utilities
         }
 
         /// <summary>
-        /// Collapses each run of spaces or tabs into one space; line breaks are kept.
+        /// Collapses each run of spaces or tabs into one space and trims the ends; inner line
+        /// breaks are kept.
         /// </summary>
         public static string RemoveBlankSpace(this string value)
         {
-            return value == null ? null : Regex.Replace(value, @"[ \t]+", " ");
+            return value == null ? null : Regex.Replace(value, @"[ \t]+", " ").Trim();
         }
 
         /// <summary>

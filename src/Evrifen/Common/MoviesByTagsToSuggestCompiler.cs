@@ -1,5 +1,6 @@
 using Common.SharedObject;
 using Evrifen.Common;
+using MoreLinq;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -51,7 +52,8 @@ namespace Evrifen.Common
             var skip = 0;
             // Slots 5, 10, 15 and so on are replaced in turn by the injected movies until those
             // run out. Index 0 is never replaced. Example: 12 items and 1 injected movie changes
-            // only index 5.
+            // only index 5. An injected movie also stands later among the unpicked ones; only its
+            // first place is kept, so each movie is listed once.
             this.OutPutMovies.Items.Select((m, i) => new { item = m, index = i }).ToList().ForEach(item =>
             {
                 if (item.index > 0 && item.index% 5 == 0 && skip < injectable.OutPutMovies.Items.Count)
@@ -60,6 +62,7 @@ namespace Evrifen.Common
                     skip++;
                 }
             });
+            OutPutMovies.Items = OutPutMovies.Items.DistinctBy(a => a.Link).ToList();
             return base.Inject(injectable);
         }
 

@@ -19,10 +19,11 @@ namespace Evrifen.Common
         /// <summary>
         /// Both compilers run first, and their output takes priority over the input movies. The
         /// stored list is rebuilt only when none is stored or ToCompute() says so; otherwise stored
-        /// links are matched back against the input movies.
+        /// links are matched back against the input movies as they were before the compilers ran.
         /// </summary>
         public void Build()
         {
+            var givenMovies = new MoviesRepository(_args.InputMovies.Items);
             MoviesToSuggestCompiler compiler = MoviesToSuggestCompilerFabric.Instance.Get(MoviesToSuggestCompilerType.ByTags, _args)
                                    .Compute()
                                    .Inject(MoviesToSuggestCompilerFabric.Instance.Get(MoviesToSuggestCompilerType.ByFavoritesActors, _args)
@@ -40,7 +41,7 @@ namespace Evrifen.Common
             }
             else
             {
-                ResetFromDatabase();
+                ResetFromDatabase(givenMovies);
             }
 
             // This runs on every path, including lists read from the database, so a film seen
@@ -63,12 +64,10 @@ namespace Evrifen.Common
             OutPutMovies.Items.RemoveAll(a => _args.User.GetMovies().Any(b => a.Link == b.GetLink()));
         }
 
-        private void ResetFromDatabase()
+        private void ResetFromDatabase(IMoviesRepository movies)
         {
-            // The stored links are matched against the compiled movies, which hold every input
-            // movie, or against the input movies when nothing was compiled; the compiled order is
-            // dropped. Stored links missing from them are skipped.
-            var movies = OutPutMovies ?? _args.InputMovies;
+            // The stored links are matched against the given movies, in the stored order; the
+            // compiled order is dropped. Stored links missing from them are skipped.
             OutPutMovies = new MoviesRepository();
             _moviesToSuggest.Items.ForEach(item =>
             {
