@@ -30,12 +30,12 @@ namespace Evrifen
         }
         
         /// <summary>
-        /// Checked in order. Once "parle de " appears, later sentences switch to " parle aussi de" so
-        /// the verb varies.
+        /// Checked in order. Once "parle de " appears, the next sentence switches to " parle aussi
+        /// de", and the ones after it to "parle également de", so the verb varies.
         /// </summary>
         protected virtual void SetTextIntro()
         {
-            if (Text.Contains("parle de "))
+            if (Text.Contains("parle de ") && !Text.Contains("parle aussi de "))
                 TextIntro = " parle aussi de";
             else if (Text.Contains("parle aussi de "))
                 TextIntro = "parle également de";

@@ -32,7 +32,7 @@ namespace Evrifen
         /// </summary>
         protected override void SetTextIntro()
         {
-            if (Text.Contains(" évoque "))
+            if (Text.Contains(" évoque ") && !Text.Contains(" évoque aussi"))
                 TextIntro = " évoque aussi";
             else if (Text.Contains(" évoque aussi"))
                 TextIntro = " évoque également";

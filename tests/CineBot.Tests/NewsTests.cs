@@ -47,7 +47,7 @@ namespace CineBot.Tests
             factory.Compute();
 
             Assert.EndsWith("on parle de 'Titanic'. On parle aussi de 'Avatar'. " +
-                            "On parle aussi de 'Leonardo DiCaprio' qui a joué dans le film Inception. " +
+                            "On parle également de 'Leonardo DiCaprio' qui a joué dans le film Inception. " +
                             "On évoque le thème de 'science-fiction' (un de vos thèmes favoris). \n Et d'autres news qui peuvent vous intéresser.",
                 factory.Text);
             Assert.Contains(new[] { "Aujourd'hui dans l'actu, ", "Dans les news d'aujourd'hui, ", "Dans les top d'aujourd'hui, " }, factory.Text.StartsWith);

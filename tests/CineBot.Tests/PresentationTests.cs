@@ -92,6 +92,8 @@ namespace CineBot.Tests
             Assert.Equal("Tom & Jerry", person.GetName());
             Assert.Equal(string.Empty, person.GetImage());
             person.PromotionalPhotos.Add(new Photo { Image = "promo.jpg" });
+            person.PromotionalPhotos.Add(new Photo { Image = "promo.jpg", Width = 640 });
+            Assert.Single(person.PromotionalPhotos);
             Assert.Equal("promo.jpg", person.GetImage());
             person.Photo = "portrait.jpg";
             Assert.Equal("portrait.jpg", person.GetImage());
@@ -131,6 +133,8 @@ namespace CineBot.Tests
 
             var pack = new EvaluatePack();
             Assert.Equal(0, pack.GetGlobalNote());
+            pack.EvaluateElements.Add(new EvaluateElement());
+            Assert.Equal(0, pack.GetGlobalNote());
             pack.EvaluateElements.Add(new EvaluateElement { Items = { new EvaluateItem { Note = 4 }, new EvaluateItem { Note = 2 } } });
             pack.EvaluateElements.Add(new EvaluateElement { Items = { new EvaluateItem { Note = 3 } } });
             Assert.Equal(3, pack.GetGlobalNote());
@@ -144,6 +148,9 @@ namespace CineBot.Tests
             Assert.Equal(new[] { "Zoo", "action" }, categories.Select(a => a.Name));
             Assert.True(new CategoryBase { Name = "Drame" }.Equals(new CategoryBase { Name = "Drame", Link = "/x" }));
             Assert.Throws<Exception>(() => categories[0].CompareTo("texte"));
+            Assert.Single(new HashSet<PersonBase> { new Actor { FullName = "Jean Gabin", Link = "/a" }, new PersonBase { FullName = "Jean Gabin" } });
+            Assert.False(new PersonBase { FirstName = "Jean", LastName = "Gabin" }.Equals(new PersonBase { FullName = "Jean Gabin" }));
+            Assert.Equal("/m", ((ISearchedResult)new FilmBase { Link = "/m" }).GetLink());
 
             var series = new List<Series> { new Series { Name = "b" }, new Series { Name = "A" } };
             series.Sort();

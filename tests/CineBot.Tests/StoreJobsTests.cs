@@ -124,6 +124,9 @@ namespace CineBot.Tests
             factory.DeleteCategory(name, category.Name);
             Assert.Null(factory.GetMovies(category.Id));
             Assert.Single(factory.GetProvider(name).Categories);
+
+            factory.AddCategory(name, new ContributionMoviesCategory { Name = "Sans autre nom " + _id, ExtraNames = null });
+            factory.RemoveExtraNameFromeCategory(name, "Sans autre nom " + _id, "rien");
         }
 
         [Fact]

@@ -57,6 +57,15 @@ namespace CineBot.Tests
         }
 
         [Fact]
+        public void ALowerDegreeGetsOneSlotAfterThreeOfTheTopDegree()
+        {
+            foreach (var (name, tag) in new[] { ("t3a", "t3"), ("t3b", "t3"), ("t5a", "t5"), ("t5b", "t5"), ("t5c", "t5"), ("t5d", "t5"), ("t5e", "t5") })
+                Film(name, tag);
+
+            Assert.Equal(new[] { "t5a", "t5b", "t5c", "t3a", "t5d", "t5e", "t3b" }, Suggest(User(("t5", 5), ("t3", 3))));
+        }
+
+        [Fact]
         public void TagsOfTheLastLikedFilmAreDiscredited()
         {
             Film("f4", "t4");

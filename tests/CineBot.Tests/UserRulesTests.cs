@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using Common.SharedObject;
 using Common.SharedObject.User;
 using Common.Utilities;
@@ -62,6 +64,32 @@ namespace CineBot.Tests
             Assert.True(due.IsSuggested());
             Assert.False(user.HasMovieToSuggested());
             Assert.True(later.IsReadyToRemind());
+        }
+
+        private static T DataContractCopy<T>(T value)
+        {
+            var serializer = new DataContractSerializer(typeof(T));
+            using var stream = new MemoryStream();
+            serializer.WriteObject(stream, value);
+            stream.Position = 0;
+            return (T)serializer.ReadObject(stream);
+        }
+
+        [Fact]
+        public void AUserRestoredByTheDataContractSerializerKeepsItsRules()
+        {
+            var user = new UserConversations { Rooms = null };
+            var due = new UserMovieToRemindModel { Movie = Liked("m1"), Date = DateTime.Now.AddDays(-2) };
+            due.SetReadyToRemind();
+            user.MoviesToRemind.Add(due);
+
+            var restored = DataContractCopy(user);
+
+            Assert.Equal(new[] { "m1" }, restored.GetMoviesReadyToSuggest().Select(a => a.Movie.GetLink()));
+            restored.UnSetFavoriteRoom("A");
+            Assert.Empty(restored.GetFavoriteRooms());
+            Assert.Equal(ElementLikedMovieType.AlreadySeenAndLiked, DataContractCopy(ElementLikedMovieType.AlreadySeenAndLiked));
+            Assert.Equal(NoteOptionsChoiceType.Excellent, DataContractCopy(NoteOptionsChoiceType.Excellent));
         }
 
         [Fact]

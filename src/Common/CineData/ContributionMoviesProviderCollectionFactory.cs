@@ -148,7 +148,7 @@ namespace Common.CineData
             if (provider != null)
             {
                 var category = provider.Categories.SingleOrDefault(a => a.Name.ToLower() == categoryName.ToLower());
-                if (category != null)
+                if (category?.ExtraNames != null)
                 {
                     category.ExtraNames = category.ExtraNames.Where(a => a != extraName).ToList();
                     UpdateCategory(contributorName, category);

@@ -198,9 +198,14 @@ namespace Common.SharedObject
             if (other == null) return false;
             if (ReferenceEquals(this, other)) return true;
 
-            // Equality is by Name only and GetHashCode is not overridden, so the HashSet in
-            // ContributionMoviesProvider still tells categories apart by reference.
-            return Name.Equals(other.Name);
+            // Equality is by Name only, and so is the hash code, so the HashSet in
+            // ContributionMoviesProvider keeps one category per name.
+            return string.Equals(Name, other.Name);
+        }
+
+        public override int GetHashCode()
+        {
+            return Name?.GetHashCode() ?? 0;
         }
     }
 
@@ -300,22 +305,22 @@ namespace Common.SharedObject
 
         public void AddSharedMovies(string userId, string urlMovie, UserPropagatedItemState state)
         {
-            AddPropagedMovie(SharedItems, userId, urlMovie,state);
+            AddPropagedMovie(SharedItems = SharedItems ?? new List<UserPropagatedItems>(), userId, urlMovie,state);
         }
 
         public void AddNotifiedMovie(string userId, string urlMovie, UserPropagatedItemState state)
         {
-            AddPropagedMovie(NotifiedItems, userId, urlMovie,state);
+            AddPropagedMovie(NotifiedItems = NotifiedItems ?? new List<UserPropagatedItems>(), userId, urlMovie,state);
         }
 
         public void AddProposedMovie(string userId, string urlMovie, UserPropagatedItemState state)
         {
-            AddPropagedMovie(ProposedItems, userId, urlMovie,state);
+            AddPropagedMovie(ProposedItems = ProposedItems ?? new List<UserPropagatedItems>(), userId, urlMovie,state);
         }
 
         public void AddAskAdviceMovie(string userId, string urlMovie, UserPropagatedItemState state)
         {
-            AddPropagedMovie(AskAdviceItems, userId, urlMovie, state);
+            AddPropagedMovie(AskAdviceItems = AskAdviceItems ?? new List<UserPropagatedItems>(), userId, urlMovie, state);
         }
 
         private void AddPropagedMovie(List<UserPropagatedItems> list, string userId, string urlMovie, UserPropagatedItemState state)
@@ -324,8 +329,7 @@ namespace Common.SharedObject
             // that already existed.
             AddUser(userId);
 
-            // Replacing a null list here creates a local list only; the property stays null, so
-            // the new entry is lost.
+            // The callers replace a null list on their property before passing it in.
             if (list == null) list = new List<UserPropagatedItems>();
             var userContact = list.SingleOrDefault(a => a.UserId == userId);
             if (userContact == null)

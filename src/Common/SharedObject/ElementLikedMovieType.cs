@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 namespace Common.SharedObject
 {
     /// <summary>
-    /// Status a user gives a movie; members use DataMember, not EnumMember, so names stay as
+    /// Status a user gives a movie; members use EnumMember without a value, so names stay as
     /// written.
     /// </summary>
     [DataContract]
@@ -13,33 +13,33 @@ namespace Common.SharedObject
         /// Names like MustToSee and AreadySeen are serialized as written; renaming them changes the
         /// contract.
         /// </summary>
-        [DataMember]
+        [EnumMember]
         MustToSee,
-        [DataMember]
+        [EnumMember]
         ToSeeMaybe,
-        [DataMember]
+        [EnumMember]
         NotInterested,
-        [DataMember]
+        [EnumMember]
         NotInterestedArchived,
-        [DataMember]
+        [EnumMember]
         AreadySeen,
-        [DataMember]
+        [EnumMember]
         AlreadySeenAndMyFavorite,
-        [DataMember]
+        [EnumMember]
         AlreadySeenAnLoved,
-        [DataMember]
+        [EnumMember]
         AlreadySeenAndLiked,
-        [DataMember]
+        [EnumMember]
         NotReallyLike,
-        [DataMember]
+        [EnumMember]
         SeenAndHated,
-        [DataMember]
+        [EnumMember]
         Archived,
-        [DataMember]
+        [EnumMember]
         Proposed,
-        [DataMember]
+        [EnumMember]
         MustToSeeInTheater,
-        [DataMember]
+        [EnumMember]
         AskForAdvice
     }
 }

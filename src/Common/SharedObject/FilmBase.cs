@@ -17,11 +17,7 @@ namespace Common.SharedObject
         public string Link { get; set; }
 
 
-        /// <summary>
-        /// Hides rather than overrides Data.GetLink; a call through a Data reference returns the
-        /// base text.
-        /// </summary>
-        public string GetLink()
+        public override string GetLink()
         {
             return Link;
         }

@@ -19,13 +19,13 @@ namespace Common.SharedObject
         /// <summary>
         /// Mean of all item notes across every element, each item weighing the same. Example: one
         /// element with notes 4 and 2 and another with 3 gives 9 / 3 = 3. A null or empty element
-        /// list gives 0.
+        /// list, or elements with no items, give 0.
         /// </summary>
         public double GetGlobalNote()
         {
             double note = 0;
 
-            if(EvaluateElements == null || !EvaluateElements.Any())
+            if(EvaluateElements == null || !EvaluateElements.Any(a => a.Items.Any()))
                 return note;
 
             EvaluateElements.ForEach(item => { item.Items.ForEach(line => { note += line.Note; }); });

@@ -3,20 +3,20 @@ using System.Runtime.Serialization;
 namespace Common.SharedObject
 {
     /// <summary>
-    /// Note choices offered to the user; members use DataMember, not EnumMember.
+    /// Note choices offered to the user; members use EnumMember.
     /// </summary>
     [DataContract]
     public enum NoteOptionsChoiceType
     {
-        [DataMember]
+        [EnumMember]
         Monumental,
-        [DataMember]
+        [EnumMember]
         Excellent,
-        [DataMember]
+        [EnumMember]
         ItGoes,
-        [DataMember]
+        [EnumMember]
         Bad,
-        [DataMember]
+        [EnumMember]
         Mediocre
     }
 }

@@ -56,12 +56,17 @@ namespace Common.SharedObject
         public bool Equals(Photo other)
         {
             // Two photos are equal when their Image links match; Link, size, date and type are
-            // ignored. A null Image on this side throws.
+            // ignored.
             if (other == null) return false;
             // No == operator is defined, so this compares references.
             if (this == other) return true;
 
-            return Image.Equals(other.Image);
+            return string.Equals(Image, other.Image);
+        }
+
+        public override int GetHashCode()
+        {
+            return Image?.GetHashCode() ?? 0;
         }
         #endregion
     }

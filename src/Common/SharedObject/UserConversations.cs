@@ -19,11 +19,18 @@ namespace Common.SharedObject
     public class UserConversations : Data, IUserSuggestable
     {
         /// <summary>
-        /// Captured once when the object is built. The reminder checks compare against this
-        /// snapshot, not the clock at call time. FindSystemTimeZoneById throws if the zone id is
-        /// unknown on the host.
+        /// Captured once when the object is built, or restored by the data contract serializer,
+        /// which skips the constructor. The reminder checks compare against this snapshot, not the
+        /// clock at call time. FindSystemTimeZoneById throws if the zone id is unknown on the host.
         /// </summary>
-        private readonly DateTime _parisTime;      
+        private DateTime _parisTime;      
+
+        [System.Runtime.Serialization.OnDeserialized]
+        private void OnDeserialized(System.Runtime.Serialization.StreamingContext context)
+        {
+            _parisTime = TimeZoneInfo.ConvertTime(DateTime.Now, TimeZoneInfo.FindSystemTimeZoneById("Romance Standard Time"));
+        }
+
         public UserConversations()
         {
             _parisTime = TimeZoneInfo.ConvertTime(DateTime.Now, TimeZoneInfo.FindSystemTimeZoneById("Romance Standard Time"));
@@ -218,7 +225,7 @@ namespace Common.SharedObject
         {
             if (roomName.IsNullOrEmpty()) return;
 
-            var room = Rooms.SingleOrDefault(a => a.Name == roomName);
+            var room = Rooms?.SingleOrDefault(a => a.Name == roomName);
 
             if (room == null) return;
 
@@ -232,7 +239,7 @@ namespace Common.SharedObject
         /// </summary>
         public List<FavoriteProjectionRoom> GetFavoriteRooms()
         {
-            if (!Rooms.Any())        
+            if (Rooms == null || !Rooms.Any())        
                 return new List<FavoriteProjectionRoom>();
 
 

@@ -40,8 +40,8 @@ namespace Evrifen.Common
                 return;
 
             // _moviesCount is checked only between rounds, so it can end below zero. Example with
-            // degrees 5,4,3 and 5 movies: round 1 adds (5,3), leaving 2. Round 2 adds (5,3),
-            // leaving -1, then (4,1) because the count is 2, leaving -2.
+            // degrees 5,4,3 and 6 movies: round 1 adds (5,3), (4,1) and (3,1), leaving 1. Round 2
+            // adds (5,3), (4,3) and (3,3), leaving -8.
             while (_moviesCount > 0)
             {
                 int step = 0;
@@ -129,7 +129,7 @@ namespace Evrifen.Common
         {
             int max = this.Max(a => a.TagDegree);
             return (degree < max &&
-                    this.All(a => a.TagDegree != max && !(degree < a.TagDegree)));
+                    this.All(a => a.TagDegree == max || !(degree < a.TagDegree)));
         }
     }
 }

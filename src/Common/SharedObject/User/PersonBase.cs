@@ -47,15 +47,19 @@ namespace Common.SharedObject.User
         }
 
         /// <summary>
-        /// Two people are equal when their FullName matches, even when the other fields differ.
+        /// Two people are equal when their FullName matches, even when the other fields differ;
+        /// the hash code follows FullName, so hashed collections keep one of them.
         /// </summary>
         public bool Equals(PersonBase other)
         {
-            // A null FullName on this instance throws here, so FullName must be set before
-            // comparing.
             if (other == null) return false;
             if (ReferenceEquals(this, other)) return true;
-            return FullName.Equals(other.FullName);
+            return string.Equals(FullName, other.FullName);
+        }
+
+        public override int GetHashCode()
+        {
+            return FullName?.GetHashCode() ?? 0;
         }
     }
 }
