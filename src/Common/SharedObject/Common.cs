@@ -329,8 +329,6 @@ namespace Common.SharedObject
             // that already existed.
             AddUser(userId);
 
-            // The callers replace a null list on their property before passing it in.
-            if (list == null) list = new List<UserPropagatedItems>();
             var userContact = list.SingleOrDefault(a => a.UserId == userId);
             if (userContact == null)
             {

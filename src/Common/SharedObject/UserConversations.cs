@@ -28,12 +28,12 @@ namespace Common.SharedObject
         [System.Runtime.Serialization.OnDeserialized]
         private void OnDeserialized(System.Runtime.Serialization.StreamingContext context)
         {
-            _parisTime = TimeZoneInfo.ConvertTime(DateTime.Now, TimeZoneInfo.FindSystemTimeZoneById("Romance Standard Time"));
+            _parisTime = Utility.ParisDateTime(DateTime.Now);
         }
 
         public UserConversations()
         {
-            _parisTime = TimeZoneInfo.ConvertTime(DateTime.Now, TimeZoneInfo.FindSystemTimeZoneById("Romance Standard Time"));
+            _parisTime = Utility.ParisDateTime(DateTime.Now);
             CategoriesLikedForMovies = new ElementsSystemLiked();
             TagsLikedForMovies = new ElementsSystemLiked();
             Movies = new MoviesSystemLiked();
