@@ -2,230 +2,227 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
+using CineBot.Utilities;
+using Common.SharedObject.User;
+using MongoDB.Bson.Serialization.Attributes;
 using MoreLinq;
-
 
 namespace Common.SharedObject
 {
+    /// <summary>
+    /// BsonIgnoreExtraElements lets stored documents with fields this class lacks load without
+    /// error.
+    /// </summary>
     [Serializable]
+    [BsonIgnoreExtraElements]
     [DataContract]
-    public class MovieLiked : ElementBaseLiked, IMovieLikable, IAddableToUserElements
+    [KnownType(typeof(Cinema))]
+    [KnownType(typeof(Series))]
+    public class Film : CommonEntity
     {
         /// <summary>
-        /// Create and update dates start equal, from local time.
+        /// Every list and LocalCritics start non-null so the helpers below can enumerate them
+        /// without checks; SpectatorCritics stays null. The data contract serializer does not run
+        /// constructors, so a deserialized instance gets only what the data holds.
         /// </summary>
-        public MovieLiked()
+        public Film()
         {
-            Roles = new List<RoleLiked>();
-            LocalCritics = new MovieLikedEvaluatePack();
-            CreateDate = UpdatedDate = DateTime.Now;
-        }
-
-        [DataMember]
-        public FilmBase Movie { get; set; }
-
-        [DataMember]
-        public List<RoleLiked> Roles { get; set; }
-
-        [DataMember]
-        public MovieLikedEvaluatePack LocalCritics { get; set; }
-
-        [DataMember]
-        public DateTime CreateDate { get; set; }
-
-        [DataMember]
-        public DateTime UpdatedDate { get; set; }
-
-        public bool IsVoted()
-        {
-            return LocalCritics.IsVoted();
-        }
-
-
-        IFilmBase IMovieLikable.Movie
-        {
-            get { return Movie; }
-        }
-
-
-        public string GetLink()
-        {
-            return Movie.Link;
-        }
-
-        public List<RoleLiked> GetRoles()
-        {
-            return Roles;
+            Categories = new List<CategoryBase>();
+            Photos = new List<Photo>();
+            Videos = new List<Video>();
+            Directors = new List<Director>();
+            Actors = new List<Actor>();
+            Writers = new List<Writer>();
+            Producers = new List<Producer>();
+            ArtisticDirectors = new List<ArtisticDirector>();
+            ArtisticSupervisors = new List<ArtisticSupervisor>();
+            CastingDirectors = new List<CastingDirector>();
+            ChiefEditors = new List<ChiefEditor>();
+            PhotographicDirectors = new List<PhotographicDirector>();
+            ProductionDesigners = new List<ProductionDesigner>();
+            Wardrobes = new List<Wardrobe>();
+            ExtraNames = new List<string>();
+            Tags = new List<string>();
+            Awards = new List<AwardForFilm>();
+            LocalCritics = new EvaluatePack();
+            ExternalNotes = new List<ExternalNote>();
         }
 
         /// <summary>
-        /// Archiving only changes Pattern; the movie stays in its owner's list.
+        /// Poster de cine/series
         /// </summary>
-        public void Archive()
-        {
-            Pattern = ElementLikedMovieType.Archived.ToString();
-        }
-
+        [DataMember]
+        public string Photo { get; set; }
 
         /// <summary>
-        /// The tolerance treats a note of zero as no note, so any non-zero average counts.
+        /// Nationalité des cine/series
         /// </summary>
-        public bool HasLocalNote()
-        {
-            return LocalCritics != null && Math.Abs(LocalCritics.GetGlobalNote()) > 0.0000000001;
-        
-        }
-
-        public string GetYourNotePresentation()
-        {
-            // The cast truncates, so an average of 3.5 shows as 3/5.
-            return !HasLocalNote() ? string.Empty : String.Format(@"Votre note : {0}/5", (int)LocalCritics.GetGlobalNote());
-        }
-    }
-
-
-
-    [DataContract]
-    public class MovieLikedEvaluatePack
-    {
-        public MovieLikedEvaluatePack()
-        {
-            Elements = new List<MovieItemLiked>();
-        }
-
         [DataMember]
-        public List<MovieItemLiked> Elements { get; set; }
-
-        [DataMember]
-        public EvaluateElementType Type { get; set; }
-
-        public bool IsVoted()
-        {
-            // Counts as voted only when a General rating exists, even if other rating types do.
-            return Elements.Any(a => a.Type == EvaluateElementType.General);
-        }
-
-        public double GetGlobalNote()
-        {
-            // No ratings give 0, which HasLocalNote reads as unrated.
-            if (Elements == null || !Elements.Any())
-                return 0;
-            // The average divides by the count of every rating, not only General ones, so 4 and 2
-            // give 3.
-            var sum = Elements.Sum(a => a.Degree);
-            return (double)sum / Elements.Count;
-        }
-    }
-
-    [DataContract]
-    public class MovieItemLiked : ElementBaseLiked
-    {
-        [DataMember]
-        public EvaluateElementType Type { get; set; }
-    }
-
-    [Serializable]
-    [DataContract]
-    public class Location
-    {
-        [DataMember]
-        public double Lat { get; set; }
-        [DataMember]
-        public double Lng { get; set; }
-    }
-
-    [Serializable]
-    [DataContract]
-    public class MoviesSystemLiked :ElementsSystemLikedBase,IRelaunchableElement
-    {
-        public MoviesSystemLiked()
-        {
-            Elements = new List<MovieLiked>();
-        }
-
-        public MoviesSystemLiked(UserConversations parent):this()
-        {
-            Parent = parent;
-        }
-
-        [IgnoreDataMember]
-        public UserConversations Parent { get; set; }
-
-
-        [DataMember]
-        public List<MovieLiked> Elements { get; set; }
-
+        public string Nationality { get; set; }
 
         /// <summary>
-        /// -1 means no filter; otherwise only movies at or above the degree are kept.
+        /// Pres note du cine/serie
         /// </summary>
-        public List<string> GetLinks(int degree=-1)
-        {
-            var pertinentElemenst = Elements.Where(a => degree == -1 || a.Degree >= degree);
+        [DataMember]
+        public double PressNote { get; set; }
 
-            var ret = new List<string>();
-            if (pertinentElemenst.Any())
-            {
-                ret = pertinentElemenst.Select(a => a.Movie.Link).ToList();
-            }
+        /// <summary>
+        /// Note spectateur des cine/series
+        /// </summary>
+        [DataMember]
+        public double SpectatorNote { get; set; }
 
-            return ret;
-        }
+        /// <summary>
+        /// Synopsis des cine/series
+        /// </summary>
+        [DataMember]
+        public string Synopsis { get; set; }
 
+        /// <summary>
+        /// Listes des photos des cine/series
+        /// </summary>
+        [DataMember]
+        public List<Photo> Photos { get; set; }
 
-        public bool HasLastElements(int count,ElementLikedMovieType type)
-        {
-            // False on an empty list; with fewer than count elements all of them are checked.
-            return Elements.Any() &&  Elements.TakeLast(count).All( a=>a.Pattern == type.ToString());
-        }
+        /// <summary>
+        /// Liste des videos du cine/series
+        /// </summary>
+        [DataMember]
+        public List<Video> Videos { get; set; }
 
+        /// <summary>
+        /// Liste des realisateurs des cine/series
+        /// </summary>
+        [DataMember]
+        public List<Director> Directors { get; set; }
 
-        #region Questions
+        /// <summary>
+        /// Liste des acteurs des cine/series
+        /// </summary>
+        [DataMember]
+        public List<Actor> Actors { get; set; }
+
+        /// <summary>
+        /// Liste des categories des cine/series
+        /// </summary>
+        [DataMember]
+        public List<CategoryBase> Categories { get; set; }
+
+        /// <summary>
+        /// Liste des Scenarios Auteurs du film
+        /// </summary>
+        [DataMember]
+        public List<Writer> Writers { get; set; }
+
+        /// <summary>
+        /// Liste des Producteurs du film
+        /// </summary>
+        [DataMember]
+        public List<Producer> Producers { get; set; }
 
         [DataMember]
-        public int FavoritesMoviesQuestionCount { get; set; }
+        public List<ArtisticDirector> ArtisticDirectors { get; set; }
 
-        public void IncreaseFavoritesMoviesQuestionCount()
+        [DataMember]
+        public List<ArtisticSupervisor> ArtisticSupervisors { get; set; }
+
+        [DataMember]
+        public List<CastingDirector> CastingDirectors { get; set; }
+
+        [DataMember]
+        public List<ChiefEditor> ChiefEditors { get; set; }
+
+        [DataMember]
+        public List<PhotographicDirector> PhotographicDirectors { get; set; }
+
+        [DataMember]
+        public List<ProductionDesigner> ProductionDesigners { get; set; }
+
+        [DataMember]
+        public List<Wardrobe> Wardrobes { get; set; }
+
+        /// <summary>
+        /// Liste de tags des films
+        /// </summary>
+        [DataMember]
+        public List<string> Tags { get; set; }
+
+        [DataMember]
+        public SpectatorCritics SpectatorCritics { get; set; }
+
+        [DataMember]
+        public List<AwardForFilm> Awards { get; set; }
+
+        [DataMember]
+        public EvaluatePack LocalCritics { get; set; }
+
+        [DataMember]
+        public List<ExternalNote> ExternalNotes { get; set; }
+
+        /// <summary>
+        /// Retourne l'URL de l'image bannniere du cine/series
+        /// </summary>
+        /// <returns>Returns the Url to a cineSeries Photo</returns>
+        public override string GetImage()
         {
-            FavoritesMoviesQuestionCount++;
-        }
-
-        public bool FavoritesMoviesQuestionIsClosed()
-        {
-            // Closed after the fourth ask, so the question can be asked four times.
-            return FavoritesMoviesQuestionCount > 3;
-        }
-
-        public bool FavoritesMoviesQuestionAreadyAsked()
-        {
-            return FavoritesMoviesQuestionCount > 0;
-        }
-
-        public List<MovieLiked> GetFavoritesMovies()
-        {
-            // Most recently updated favourite first.
-            return Elements.Where(a => a.Pattern == ElementLikedMovieType.AlreadySeenAndMyFavorite.ToString()).OrderByDescending(a=>a.UpdatedDate).ToList();
-        }
-
-        public List<MovieLiked> GetMoviesToWatch()
-        {
-            return Elements.Where(a => a.Pattern == ElementLikedMovieType.MustToSee.ToString()).ToList();
-        }
-
-
-        public void RemoveElement(MovieLiked element)
-        {
-            // Removes every entry sharing the movie link, so duplicates go together.
-            Elements.RemoveAll(a => a.GetLink() == element.GetLink());
+            // The Photo poster field, which is null until set.
+            return Photo;
         }
 
         /// <summary>
-        /// Repeats only after a first ask and while fewer than four asks were made.
+        /// Builds one new AwardForFilm for each award that has an item with the given status,
+        /// holding only those items; the award's other fields are not copied. Award order is kept,
+        /// and an award with no match is skipped.
         /// </summary>
-        public bool ToRePushAsk()
+        public List<AwardForFilm> GetAward(AwardType type)
         {
-            return FavoritesMoviesQuestionAreadyAsked() && !FavoritesMoviesQuestionIsClosed();
+            List<AwardForFilm> awards = new List<AwardForFilm>();
+
+            Awards.Where(a => a.Items.Any(b => b.Status == type))
+                .ForEach(b =>
+                {
+                    AwardForFilm award = new AwardForFilm();
+
+                    b.Items.Where(a => a.Status == type).ForEach(c => { award.Items.Add(c); });
+
+                    awards.Add(award);
+                });
+
+            return awards;
         }
-        #endregion
+
+        public string GetTagChainNames()
+        {
+            // Each tag before the last is quoted once. Example: tags a, b, c give 'a', 'b' et c. A
+            // single tag is returned on its own; an empty list gives null.
+            return (Tags.Count > 1)
+                ? string.Join(", ", Tags.Take(Tags.Count - 1).Select(a => "'" + a + "'")) + " et " +
+                  Tags.Last()
+                : Tags.FirstOrDefault();
+        }
+
+        public override string GetLink()
+        {
+            return Link;
+        }
+
+        public List<string> GetCategories()
+        {
+            // Never returns null; an empty category list gives an empty list.
+            return Categories.Any() ? Categories.Select(a => a.Name).ToList() : new List<string>();
+        }
+
+        public List<string> GetTags()
+        {
+            // Returns the live list, not a copy, so changes made by the caller alter Tags.
+            return Tags;
+        }
+
+        public bool HasPromotionalPhoto()
+        {
+            // True only when the Photo poster field is non-empty; the Photos list is not
+            // consulted.
+            return !Photo.IsNullOrEmpty();
+        }
     }
 }
