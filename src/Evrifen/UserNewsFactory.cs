@@ -41,9 +41,9 @@ namespace Evrifen
 
         void Compute(UserNewsSentenceType type, UserNewsTracked news, object model)
         {
-            var UserNews = UserNewsSentenceFabric.Instance.Get(type, news, model, Text);
-            UserNews.Buid();
-            this.Text += UserNews.TextBuild;
+            var sentenceFactory = UserNewsSentenceFabric.Instance.Get(type, news, model, Text);
+            sentenceFactory.Buid();
+            this.Text += sentenceFactory.TextBuild;
             Add(news);
         }
 

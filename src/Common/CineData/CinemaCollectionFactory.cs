@@ -73,7 +73,7 @@ namespace Common.CineData
         {
             // Partial, case-insensitive match against ExtraNames only, newest first; a null name
             // throws.
-            return CinemaEntitiesCache.Instance.Where(a => a.ExtraNames.Any(b=>b.ToLower().Contains(name.ToLower().ToLower())))
+            return CinemaEntitiesCache.Instance.Where(a => a.ExtraNames.Any(b=>b.ToLower().Contains(name.ToLower())))
                 .OrderByDescending(a=>a.ReleaseDate).ToList();
         }
 

@@ -28,8 +28,7 @@ namespace Common.CineData
             // An empty filter document matches every document in the collection.
             var d = Db.GetCollection<T>(CollectionName).Find(new BsonDocument()).ToListAsync();
             d.Wait();
-            var list = d.Result;
-            return list;
+            return d.Result;
         }
 
         public virtual void Add(T model)

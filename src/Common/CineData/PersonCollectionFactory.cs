@@ -70,11 +70,11 @@ namespace Common.CineData
             return PersonBaseEntitiesCache.Instance.ToList();
         }
 
-        public void Update(Person series)
+        public void Update(Person person)
         {
-            var filter = Builders<Person>.Filter.Eq(s => s.Id, series.Id);
+            var filter = Builders<Person>.Filter.Eq(s => s.Id, person.Id);
 
-            var task = Db.GetCollection<Person>(CollectionName).ReplaceOneAsync(filter, series);
+            var task = Db.GetCollection<Person>(CollectionName).ReplaceOneAsync(filter, person);
             task.Wait();
         }
 

@@ -51,7 +51,7 @@ namespace Common.PageParser
             By lookFor = By.XPath(xpath);
             try
             {
-                IWebElement waitingElement = new WebDriverWait(driver, TimeSpan.FromSeconds(20)).Until(ExpectedConditions.ElementExists(lookFor));
+                new WebDriverWait(driver, TimeSpan.FromSeconds(20)).Until(ExpectedConditions.ElementExists(lookFor));
             }
             catch (OpenQA.Selenium.WebDriverTimeoutException ex)
             {

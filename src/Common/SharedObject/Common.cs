@@ -336,15 +336,13 @@ namespace Common.SharedObject
                 userContact.UserId = userId;
             }
 
-            var item = userContact;
-
             // A URL already present keeps its first state; a repeated add does not update State.
-            if (item.MoviesShared.All(a => a.Url != urlMovie))
-                item.MoviesShared.Add(new UserPropagatedItem {Url = urlMovie, State =  state});
+            if (userContact.MoviesShared.All(a => a.Url != urlMovie))
+                userContact.MoviesShared.Add(new UserPropagatedItem {Url = urlMovie, State =  state});
 
             // A new contact is appended only after its movie is added, and only if no entry for
             // that user already exists, so the one-entry-per-user rule holds.
-            if (list.All(a => a.UserId != userId)) list.Add(item);
+            if (list.All(a => a.UserId != userId)) list.Add(userContact);
         }
 
         public void AddUser(string userid)

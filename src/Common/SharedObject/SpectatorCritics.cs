@@ -136,7 +136,7 @@ namespace Common.SharedObject
                 // this movie, times 100. The double casts avoid integer division. Example: 2
                 // mentions among 3 commentators gives about 66.7. One commentator with 3 sentences
                 // gives 300.
-                numberOfUserOpinion.Poucentage = (double)numberOfUserOpinion.Items.Sum(a => a.NumberOfPerson) / (double)_commentators.Count() * 100;
+                numberOfUserOpinion.Poucentage = (double)numberOfUserOpinion.Items.Sum(a => a.NumberOfPerson) / _commentators.Count() * 100;
             }
 
             return numberOfUserOpinion;
